@@ -37,6 +37,7 @@ namespace findthepairs
             }
 
             _num_moves = 0;
+            nummoves.Text = "" + _num_moves;
             _start_time = DateTime.Now;
             timetaken.Text = "";
             _card_backs = new int[20];
