@@ -64,7 +64,7 @@ namespace findthepairs.Tests
         {
             FindAllPairs();
 
-            PhoneHost.Tap((Button)page.FindName("button1"));
+            PhoneHost.Tap((Button)page.FindName("newgame"));
 
             Assert.All(cards, card => Assert.Equal(Back, Face(card)));
             Assert.All(cards, card => Assert.True(card.IsEnabled));
