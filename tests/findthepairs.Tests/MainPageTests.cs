@@ -64,7 +64,7 @@ namespace findthepairs.Tests
         {
             FindAllPairs();
 
-            PhoneHost.Tap((Button)page.FindName("newgame"));
+            PhoneHost.Tap((Button)page.FindName("newgamebutton"));
 
             Assert.All(cards, card => Assert.Equal(Back, Face(card)));
             Assert.All(cards, card => Assert.True(card.IsEnabled));
